@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Tekla.Structures;
-using Tekla.Structures.Catalogs;
-using Tekla.Structures.Datatype;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Tekla.Structures.Model.Operations;
-using Tekla.Structures.Model.UI;
 using Tekla.Structures.Plugins;
 
 namespace TeklaStructuresPlugins
