@@ -176,8 +176,22 @@ public class PluginTests
         Assert.Equal(new object[] { P.Identifier.ID, other.Identifier.ID, 9 }, new object[] { byName.PrimaryID, byName.SecondaryID, byName.Number });
     }
 
+    [Fact]
+    public void Group_WhoseFoundBeamMatchesNothing_InsertsNothing_AndTheNextGroupRuns()
+    {
+        Scene(P, J1);
+        StructuresData data = Data();
+        Group(data, 1, "144");
+        data.txtCompClass1 = "none";
+        Group(data, 2, "77");
+
+        Assert.Equal(string.Empty, DoAll(data, P));
+        Assert.Equal(77, Assert.Single(On<Connection>(J1)).Number);
+    }
+
     [Theory]
     [InlineData(5, 2, 1, 0, 0, 1000)]
+    [InlineData(6, 2, 2, 0, 0, -1000)]
     [InlineData(1, 0, 1, 0, -1000, 0)]
     [InlineData(4, 1, 1, 0, 1000, 0)]
     [InlineData(4, 0, 2, 0, 1000, 0)]
