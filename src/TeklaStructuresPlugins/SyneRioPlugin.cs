@@ -40,6 +40,7 @@ namespace TeklaStructuresPlugins
             
             // Localized prompt texts come from this locale before anything else runs.
             cs_loc = new CSLocalization("LANNOTRO_locale");
+            TransformationPlane current = this.m_Model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
             try
             {
 
@@ -53,8 +54,6 @@ namespace TeklaStructuresPlugins
                     return false;
                 }
                 #endregion
-
-                TransformationPlane current = this.m_Model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
 
                 Part prim = this.m_Model.SelectModelObject(base.Primary) as Part;
                 // Positions is read here but not used to place anything.
@@ -76,9 +75,12 @@ namespace TeklaStructuresPlugins
                 m_Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(current);
             }
             catch
-            { }
-			// Exceptions inside the try are swallowed, so Run returns true even when nothing was
-			// created.
+            {
+                // A step that failed part way leaves its work plane set, so the saved one is put back
+                // and the failure is reported to the host.
+                m_Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(current);
+                return false;
+            }
 			return true;
 		}
 
@@ -205,6 +207,9 @@ namespace TeklaStructuresPlugins
             List<Beam> res = new List<Beam>();
             List<Beam> fnd = new List<Beam>();
                        
+            // A primary that was not found (ID 0) has no centre line, so no beam lies near it.
+            if (prim.Identifier.ID == 0)
+                return res;
             ArrayList cent = prim.GetCenterLine(true);
 
             LineSegment ls = new LineSegment((Point)cent[0], (Point)cent[1]);

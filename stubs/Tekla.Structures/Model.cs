@@ -203,9 +203,12 @@ namespace Tekla.Structures.Model
             EndPoint = endPoint;
         }
 
+        /// <summary>
+        /// Read from the model, so a beam that is not in it has none.
+        /// </summary>
         public ArrayList GetCenterLine(bool withCutsFittings)
         {
-            return new ArrayList { new Point(StartPoint), new Point(EndPoint) };
+            return Model.Objects.ContainsKey(Identifier.ID) ? new ArrayList { new Point(StartPoint), new Point(EndPoint) } : new ArrayList();
         }
 
         /// <summary>
