@@ -1,7 +1,6 @@
 // Does Tekla Structures' part for the SyneRio plug-in, and no more: a primary beam with beams beside
 // it under one component in the model, the plug-in's dialog, then Run() with the values entered.
 using System;
-using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
 using Tekla.Structures.Dialog;
@@ -39,7 +38,7 @@ public static class Program
                 field.SetValue(data, dialog.Values[field.Name]);
             }
         }
-        SyneRioPlugin syneRio = new SyneRioPlugin(data) { Primary = primary.Identifier, Positions = new ArrayList { primary.StartPoint } };
+        SyneRioPlugin syneRio = new SyneRioPlugin(data) { Primary = primary.Identifier };
         Console.WriteLine("Run returned " + syneRio.Run());
     }
 }

@@ -56,15 +56,11 @@ namespace TeklaStructuresPlugins
                 #endregion
 
                 Part prim = this.m_Model.SelectModelObject(base.Primary) as Part;
-                // Positions is read here but not used to place anything.
-                var positions = base.Positions;
-                var point3 = positions[0];
-                Point point = new Point(0.0, 0.0, 0.0);
 
                 // The string test accepts only objects whose exact runtime type is Beam.
                 if ((prim.ToString() == "Tekla.Structures.Model.Beam"))
                 {
-                    CS_do_all((Part)prim, current);
+                    CS_do_all(prim, current);
                 }
                 else
                 {

@@ -1,7 +1,6 @@
 // Stand-in for Tekla Structures' plug-in API (Tekla.Structures.Plugins): the attributes that a
-// plug-in carries, and ConnectionBase, whose Primary and Positions the host sets before Run().
+// plug-in carries, and ConnectionBase, whose Primary the host sets before Run().
 using System;
-using System.Collections;
 
 namespace Tekla.Structures.Plugins
 {
@@ -48,8 +47,6 @@ namespace Tekla.Structures.Plugins
         }
 
         public Identifier Primary { get; set; }
-
-        public ArrayList Positions { get; set; }
 
         public abstract bool Run();
     }

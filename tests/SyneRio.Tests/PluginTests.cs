@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -90,7 +89,7 @@ public class PluginTests
         Scene(P, J1);
         StructuresData data = Data();
         Group(data, 1, "144");
-        SyneRioPlugin plugin = new SyneRioPlugin(data) { Primary = P.Identifier, Positions = new ArrayList { P.StartPoint } };
+        SyneRioPlugin plugin = new SyneRioPlugin(data) { Primary = P.Identifier };
 
         Assert.False(plugin.Run());
         Assert.Empty(On<BaseComponent>(P));
