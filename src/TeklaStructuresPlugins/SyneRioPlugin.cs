@@ -84,37 +84,37 @@ namespace TeklaStructuresPlugins
         /// Replaces a negative setting with def, so unset or invalid settings fall back to the
         /// defaults.
         /// </summary>
-        private void donotdochanges(ref int value, int def)
+        private void SetDefaultIfNegative(ref int value, int def)
         {
             if (value < 0)
             {
                 value = def;
             }
         }
-        private void donothing()
+        private void SetDefaults()
         {
             // A negative detail type falls back to 1, which is INTERMEDIATE.
-            donotdochanges(ref m_Data.cbDetailType, 1);
-            donotdochanges(ref m_Data.cbConnectionType1, 0);
-            donotdochanges(ref m_Data.cbConnectionType2, 0);
-            donotdochanges(ref m_Data.cbConnectionType3, 0); 
-            donotdochanges(ref m_Data.cbConnectionType4, 0);
-            donotdochanges(ref m_Data.cbConnUpv1,0);
-            donotdochanges(ref m_Data.cbConnUpv2, 0);
-            donotdochanges(ref m_Data.cbConnUpv3, 0);
-            donotdochanges(ref m_Data.cbConnUpv4, 0);
-            donotdochanges(ref m_Data.cbConn1ConnByPrim, 0);
-            donotdochanges(ref m_Data.cbConn1ConnBySec, 0);
-            donotdochanges(ref m_Data.cbConn2ConnByPrim, 0);
-            donotdochanges(ref m_Data.cbConn2ConnBySec, 0);
-            donotdochanges(ref m_Data.cbConn3ConnByPrim, 0);
-            donotdochanges(ref m_Data.cbConn3ConnBySec, 0);
-            donotdochanges(ref m_Data.cbConn4ConnByPrim, 0);
-            donotdochanges(ref m_Data.cbConn4ConnBySec, 0);
-            donotdochanges(ref m_Data.cbConnUpvPSW1, 0);
-            donotdochanges(ref m_Data.cbConnUpvPSW2, 0);
-            donotdochanges(ref m_Data.cbConnUpvPSW3, 0);
-            donotdochanges(ref m_Data.cbConnUpvPSW4, 0);
+            SetDefaultIfNegative(ref m_Data.cbDetailType, 1);
+            SetDefaultIfNegative(ref m_Data.cbConnectionType1, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnectionType2, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnectionType3, 0); 
+            SetDefaultIfNegative(ref m_Data.cbConnectionType4, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpv1,0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpv2, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpv3, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpv4, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn1ConnByPrim, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn1ConnBySec, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn2ConnByPrim, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn2ConnBySec, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn3ConnByPrim, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn3ConnBySec, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn4ConnByPrim, 0);
+            SetDefaultIfNegative(ref m_Data.cbConn4ConnBySec, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpvPSW1, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpvPSW2, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpvPSW3, 0);
+            SetDefaultIfNegative(ref m_Data.cbConnUpvPSW4, 0);
         }
         /// <summary>
         /// Теперь функция для получение балок выбранных по случайному свойству
@@ -152,7 +152,7 @@ namespace TeklaStructuresPlugins
 
         private void CS_do_all(Part comp_1, TransformationPlane old_tp)
         {            
-            donothing();
+            SetDefaults();
             Beam PrimeBeam = comp_1 as Beam;
             // The detail must be inserted before querryBeams runs, because GetBeamByFilter
             // searches the children of dt, and dt is only assigned and inserted in
