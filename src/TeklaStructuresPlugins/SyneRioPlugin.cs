@@ -292,11 +292,11 @@ namespace TeklaStructuresPlugins
             return result;
         }
         //
-        private Vector getUpVector(SetPlane setplane, Beam ConnectedBeam, Beam PrimeBeam, int UpWPlane, int tempCBbeamValue, int connectionType)
+        private Vector getUpVector(SetPlane setplane, Beam ConnectedBeam, Beam PrimeBeam, int upDirection, int upPlane, int connectionType)
         {
             if (connectionType == 1)
             {
-                if (tempCBbeamValue == 0)
+                if (upPlane == 0)
                 {
                     Vector vector = new Vector(PrimeBeam.GetCoordinateSystem().AxisX);
                     // (x, y, z) becomes (y, -x, 0), a horizontal vector at right angles to the
@@ -304,40 +304,40 @@ namespace TeklaStructuresPlugins
                     Vector vector2 = new Vector(vector.Y, -vector.X, 0.0);
                     setplane.Begin(PrimeBeam.StartPoint, vector, vector2);
                 }
-                else if (tempCBbeamValue == 1)
+                else if (upPlane == 1)
                 {
                     Vector vector3 = new Vector(ConnectedBeam.GetCoordinateSystem().AxisX);
                     Vector vector4 = new Vector(vector3.Y, -vector3.X, 0.0);
                     setplane.Begin(ConnectedBeam.StartPoint, vector3, vector4);
                 }
-                else if (tempCBbeamValue == 2)
+                else if (upPlane == 2)
                 {
                     setplane.Begin();
                 }
             }
             else if (connectionType == 2)
             {
-                if (tempCBbeamValue == 0)
+                if (upPlane == 0)
                 {
                     Vector vector = new Vector(ConnectedBeam.GetCoordinateSystem().AxisX);
                     Vector vector2 = new Vector(vector.Y, -vector.X, 0.0);
                     setplane.Begin(ConnectedBeam.StartPoint, vector, vector2);
                 }
-                else if (tempCBbeamValue == 1)
+                else if (upPlane == 1)
                 {
                     Vector vector3 = new Vector(PrimeBeam.GetCoordinateSystem().AxisX);
                     Vector vector4 = new Vector(vector3.Y, -vector3.X, 0.0);
                     setplane.Begin(PrimeBeam.StartPoint, vector3, vector4);
                 }
-                else if (tempCBbeamValue == 2)
+                else if (upPlane == 2)
                 {
                     setplane.Begin();
                 }
             }
-            // Used when UpWPlane is outside 1 to 6. Callers only ask for a vector when their
+            // Used when upDirection is outside 1 to 6. Callers only ask for a vector when their
             // up-direction setting is non-zero.
             Vector result = new Vector(0.0, 0.0, 100.0);
-            switch (UpWPlane)
+            switch (upDirection)
             {
                 case 1:
                     result = new Vector(0.0, 1000.0, 0.0);
