@@ -438,15 +438,15 @@ namespace TeklaStructuresPlugins
             {
                 connection.SetSecondaryObject(primeBeam);
             }
-            int num3 = 0;
+            int number = 0;
             try {
                 // A numeric name is also used as the connection number. For example, "144" gives
                 // Number 144, while a non-numeric name fails to convert, is ignored, and leaves
-                // num3 at 0.
-                num3 = Convert.ToInt32(m_Data.txtCcpd_name2);
+                // number at 0.
+                number = Convert.ToInt32(m_Data.txtCcpd_name2);
             } catch {
             }
-            if (num3 != 0)
+            if (number != 0)
             {
                 connection.Name = m_Data.txtCcpd_name2;
                 connection.Number = Convert.ToInt32(m_Data.txtCcpd_name2);
@@ -506,15 +506,15 @@ namespace TeklaStructuresPlugins
             {
                 connection.SetSecondaryObject(primeBeam);
             }
-            int num3 = 0;
+            int number = 0;
             try
             {
-                num3 = Convert.ToInt32(m_Data.txtCcpd_name3);
+                number = Convert.ToInt32(m_Data.txtCcpd_name3);
             }
             catch
             {
             }
-            if (num3 != 0)
+            if (number != 0)
             {
                 connection.Name = m_Data.txtCcpd_name3;
                 connection.Number = Convert.ToInt32(m_Data.txtCcpd_name3);
@@ -565,12 +565,12 @@ namespace TeklaStructuresPlugins
             {
                 connection.SetSecondaryObject(primeBeam);
             }
-            int num3 = 0;
+            int number = 0;
             try {
-                num3 = Convert.ToInt32(m_Data.txtCcpd_name4);
+                number = Convert.ToInt32(m_Data.txtCcpd_name4);
             } catch {
             }
-            if (num3 != 0)
+            if (number != 0)
             {
                 connection.Name = m_Data.txtCcpd_name4;
                 connection.Number = Convert.ToInt32(m_Data.txtCcpd_name4);
@@ -621,15 +621,15 @@ namespace TeklaStructuresPlugins
             {
                 connection.SetSecondaryObject(primeBeam);
             }
-            int num3 = 0;
+            int number = 0;
             try
             {
-                num3 = Convert.ToInt32(m_Data.txtCcpd_name5);
+                number = Convert.ToInt32(m_Data.txtCcpd_name5);
             }
             catch
             {
             }
-            if (num3 != 0)
+            if (number != 0)
             {
                 connection.Name = m_Data.txtCcpd_name5;
                 connection.Number = Convert.ToInt32(m_Data.txtCcpd_name5);
