@@ -150,10 +150,10 @@ namespace TeklaStructuresPlugins
             return compar;
         }
 
-        private void CS_do_all(Part comp_1, TransformationPlane old_tp)
+        private void CS_do_all(Part primary, TransformationPlane old_tp)
         {            
             SetDefaults();
-            Beam PrimeBeam = comp_1 as Beam;
+            Beam PrimeBeam = primary as Beam;
             // The detail must be inserted before querryBeams runs, because GetBeamByFilter
             // searches the children of dt, and dt is only assigned and inserted in
             // CS_cs_connbetweenjoists.
