@@ -66,16 +66,17 @@ namespace TeklaStructuresPlugins
                 {
                     Tekla.Structures.Model.Operations.Operation.DisplayPrompt(cs_loc.GetText("select_a_Beam"));
                 }
-
-                // Puts back the work plane saved before any SetPlane changes were made.
-                m_Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(current);
             }
             catch
             {
-                // A step that failed part way leaves its work plane set, so the saved one is put back
-                // and the failure is reported to the host.
-                m_Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(current);
+                // A step that failed part way is reported to the host.
                 return false;
+            }
+            finally
+            {
+                // Puts back the work plane saved before any SetPlane changes were made.
+                // It also runs when a step failed part way and left its own plane set.
+                m_Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(current);
             }
 			return true;
 		}
